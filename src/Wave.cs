@@ -38,6 +38,7 @@ public class WaveMain : MonoBehaviour
     private void Awake()
     {
         Move = GetComponent<PlayerMove>();
+        RefreshSpeed();
     }
 
     public void PickUpWave(Loot loot)
