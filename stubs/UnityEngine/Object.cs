@@ -102,16 +102,13 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool kept, prefab;
 
+        /// <summary>Gets a RectTransform, as UI objects do, when that type is named.</summary>
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.gameObject = this;
             this.components.Add(transform);
-            foreach (var type in components.Where(t => t != typeof(RectTransform)))
-            {
-                AddComponent(type);
-            }
             Engine.objects.Add(this);
         }
 
@@ -127,11 +124,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component, new()
         {
-            var component = (Component) Activator.CreateInstance(type);
+            var component = new T();
             component.gameObject = this;
             components.Add(component);
             if (!Engine.loading && InScene)
@@ -143,14 +138,6 @@ namespace UnityEngine
 
         /// <summary>The first active object of the running scene with that name.</summary>
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.InScene && o.activeInHierarchy);
-
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (var behaviour in components.OfType<MonoBehaviour>().ToArray())
-            {
-                Engine.Call(behaviour, methodName, value);
-            }
-        }
 
         public void BroadcastMessage(string methodName, object value)
         {
