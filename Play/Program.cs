@@ -69,9 +69,10 @@ public static class Program
             {
                 return "cannot read: " + line;
             }
+            var held = keys.Select(k => k.Value).ToArray();
             for (var frames = Math.Max(1, Math.Round(seconds / Engine.DeltaTime)); frames > 0; frames--)
             {
-                Engine.Step(keys.Select(k => k.Value).ToArray());
+                Engine.Step(held);
             }
         }
         Engine.Step();
