@@ -15,6 +15,7 @@ public class Location : MonoBehaviour
         {
             case LocationType.CloseSea:
                 MaxCloseSeaCount++;
+                EnterCount = 0;
                 break;
         }
     }

@@ -12,7 +12,7 @@ public class PlayerMove : MonoBehaviour
     //速度  
     public float speed = Assets.Config.InitialSpeed;
     public float slowSpeed = 6;
-    void Update()
+    void FixedUpdate()
     {
         if (Input.GetKey(KeyCode.E))
         {

@@ -62,7 +62,7 @@ public class WaveMain : MonoBehaviour
 
     public void Drop(Vector3 pos)
     {
-        if (State != WaveState.Holding && holding == null)
+        if (State != WaveState.Holding || holding == null)
         {
             return;
         }

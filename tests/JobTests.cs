@@ -1,7 +1,6 @@
 // One test for each job of ../shared/jobs.md, through the scenes that Play builds and its commands,
 // then the rules the jobs rest on. The game keeps static state, so the tests run one at a time.
 using System.Linq;
-using System.Reflection;
 using Assets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,7 +19,6 @@ public class JobTests
         SceneManager.LoadScene(0);
         DataManager.Init();
         Location.MaxCloseSeaCount = 0;
-        typeof(Location).GetField("EnterCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
     }
 
     private static void Do(params string[] commands)
@@ -188,7 +186,7 @@ public class JobTests
     [Fact]
     public void RestartGoesBackToTheTitle()
     {
-        Do("start");
+        Do("start", "enter Sea");
         var audio = main.Audio.gameObject;
         main.AddHP(-100);
         Do("- 0", "restart");
@@ -196,6 +194,8 @@ public class JobTests
         Assert.Null(GameObject.Find("Wave"));
         Assert.All(DataManager.GlobalCount.Values, count => Assert.Equal(0, count));
         Assert.True(audio != null);
+        Do("start");
+        Assert.False(Location.InCloseSea);
     }
 
     [Fact]
@@ -296,5 +296,9 @@ public class JobTests
         main.Player.Drop(Vector3.zero);
         Assert.Equal((0, WaveState.Normal), (main.Stone.Value, main.Player.State));
         Assert.Null(GameObject.Find("Farmer(Clone)"));
+        Do("enter Stone(Clone)", "Space 0", "Space 0");
+        main.Player.Drop(Vector3.zero);
+        Assert.Equal(0, main.Stone.Value);
+        Assert.NotNull(GameObject.Find("Stone(Clone)"));
     }
 }

@@ -25,8 +25,8 @@ namespace UnityEngine
             return gameObject;
         }
 
-        /// <summary>(host) One frame with these keys held: bodies move, then Start, Update and the
-        /// coroutines that ran before it.</summary>
+        /// <summary>(host) One frame, also one physics step, with these keys held: bodies move, then Start,
+        /// FixedUpdate, Update and the coroutines that ran before it.</summary>
         public static void Step(params KeyCode[] held)
         {
             Input.was = Input.held;
@@ -43,6 +43,10 @@ namespace UnityEngine
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
+            }
+            foreach (var behaviour in behaviours.Where(b => !b.destroyed && b.gameObject.activeInHierarchy))
+            {
+                Call(behaviour, "FixedUpdate");
             }
             foreach (var behaviour in behaviours.Where(b => !b.destroyed && b.gameObject.activeInHierarchy))
             {
