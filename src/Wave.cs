@@ -10,7 +10,7 @@ public class WaveMain : MonoBehaviour
     public float pressTime = 0.3f;//按下时间
     public int AddHp = 1;
 
-    public float wavenessDecr = 0.1f;
+    public float wavenessDecr = Config.WavenessDecr;
 
     /// <summary>
     /// 波涛等级
@@ -33,7 +33,6 @@ public class WaveMain : MonoBehaviour
     Loot holding;
     public SpriteRenderer[] SpriteRenderers;
     public WaveState State;
-    private Vector3 cameraInitialPosition;
 
     private void Awake()
     {
@@ -57,7 +56,7 @@ public class WaveMain : MonoBehaviour
 
     private void RefreshSpeed()
     {
-        Move.speed = Config.InitialSpeed - (float) Math.Ceiling(Waveness)*1;
+        Move.speed = Config.InitialSpeed - (float) Math.Ceiling(Waveness);
     }
 
     public void Drop(Vector3 pos)
@@ -105,11 +104,11 @@ public class WaveMain : MonoBehaviour
 
         var flip = false;
 
-        foreach (var gameObject in this.SpriteRenderers)
+        foreach (var spriteRenderer in this.SpriteRenderers)
         {
-            if (gameObject.transform.parent.parent.name == oldWaveBorder.ToString())
+            if (spriteRenderer.transform.parent.parent.name == oldWaveBorder.ToString())
             {
-                flip = gameObject.flipX;
+                flip = spriteRenderer.flipX;
             }
         }
 
@@ -129,9 +128,9 @@ public class WaveMain : MonoBehaviour
             }
         }
 
-        foreach (var gameObject in this.SpriteRenderers)
+        foreach (var spriteRenderer in this.SpriteRenderers)
         {
-            gameObject.flipX = flip;
+            spriteRenderer.flipX = flip;
         }
     }
 
@@ -189,11 +188,7 @@ public class WaveMain : MonoBehaviour
 
     IEnumerator Rain()
     {
-        int speed = 20;
-        float beginTime = Time.time;
-        var cameraTarget = new Vector3(3.5f, 9, -3.2f);
-        var len = (cameraTarget - cameraInitialPosition).magnitude;
-        float lastCheckTime = beginTime;
+        float lastCheckTime = Time.time;
 
         while (true)
         {
@@ -202,8 +197,6 @@ public class WaveMain : MonoBehaviour
                 break;
             }
 
-            float distCovered = (Time.time - beginTime) * speed;
-            float fracJourney = distCovered / len;
             if (Time.time - lastCheckTime > pressTime)
             {
                 lastCheckTime = Time.time;
