@@ -40,9 +40,7 @@ public class Main : MonoBehaviour
 
     public void Play(string audioName)
     {
-        var audio = Resources.Load<AudioClip>(string.Format("Audio/{0}", audioName));
-
-        this.Audio.clip = audio;
+        this.Audio.clip = Resources.Load<AudioClip>(string.Format("Audio/{0}", audioName));
 
         this.Audio.Play();
     }

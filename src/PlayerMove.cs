@@ -56,9 +56,9 @@ public class PlayerMove : MonoBehaviour
 
             if (Input.GetAxis("Horizontal") == 0 && Input.GetAxis("Vertical") == 0)
             {
-                Vector3 ccelerate = new Vector3(-GetComponent<Rigidbody>().velocity.x, 0, -GetComponent<Rigidbody>().velocity.z);
-                ccelerate *= slowSpeed;
-                GetComponent<Rigidbody>().AddForce(ccelerate);
+                Vector3 decelerate = new Vector3(-GetComponent<Rigidbody>().velocity.x, 0, -GetComponent<Rigidbody>().velocity.z);
+                decelerate *= slowSpeed;
+                GetComponent<Rigidbody>().AddForce(decelerate);
             }
          
         }

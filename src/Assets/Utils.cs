@@ -40,8 +40,7 @@ namespace Assets
         {
             float angle = UnityEngine.Random.Range(0.0f, 360f);
             float radius = UnityEngine.Random.Range(minRadius, maxRadius);
-            var pos = sourcePoint + GetVectorByAngleY(angle)*radius;
-            return pos;
+            return sourcePoint + GetVectorByAngleY(angle)*radius;
         }
     }
 }
