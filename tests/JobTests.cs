@@ -1,5 +1,5 @@
-// One test for each job of ../shared/jobs.md, through the scenes that Play builds and its commands,
-// then the rules the jobs rest on. The game keeps static state, so the tests run one at a time.
+// One test for each thing the player does, through the scenes that Play builds and its commands,
+// then the rules those rest on. The game keeps static state, so the tests run one at a time.
 using System.Linq;
 using Assets;
 using UnityEngine;
