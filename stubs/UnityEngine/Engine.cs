@@ -44,13 +44,12 @@ namespace UnityEngine
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
-            foreach (var behaviour in behaviours.Where(b => !b.destroyed && b.gameObject.activeInHierarchy))
+            foreach (var message in new[] { "FixedUpdate", "Update" })
             {
-                Call(behaviour, "FixedUpdate");
-            }
-            foreach (var behaviour in behaviours.Where(b => !b.destroyed && b.gameObject.activeInHierarchy))
-            {
-                Call(behaviour, "Update");
+                foreach (var behaviour in behaviours.Where(b => !b.destroyed && b.gameObject.activeInHierarchy))
+                {
+                    Call(behaviour, message);
+                }
             }
             foreach (var coroutine in running.Where(coroutines.Contains))
             {
